@@ -1,0 +1,240 @@
+using UnityEngine;
+using System.Collections;
+using WFrame;
+
+public class PartyManager : GamePageManager
+{
+
+    public static PartyManager Instance;
+
+    [Space(10)]
+    public PartyStoryController storyController;
+    public PartyViewController viewController;
+    public PartyUIController uiController;
+
+    private bool showStoryBoardEnd = false;  // 是否在关卡完成时显示插画
+    [Space(10)]
+    public bool showMenuInStoryView = true;  // 是否要在播放剧情时就显示出菜单
+    private bool showPresentPopup = true;    // 完成所有任务后是否显示礼物弹窗
+
+    /// <summary>
+    /// Index starts at 1. A value of 2 loads storyboard/2.png and unlocks map level 3 on
+    /// completion.
+    /// </summary>
+    private int currentLevel = 2; // 游戏所在关卡索引，1开始
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    protected override void Init()
+    {
+    }
+
+    protected override void OnLoadingRemoved()
+    {
+        if (!GameKit.DEBUG.BUILD_RAW_APK)
+        {
+            ModuleManager.Instance.EnterModule(GameKit.STUDIONAME + "core_lv2_partydesign");
+        }
+        if (GameKit.DEBUG.NO_STORY_BOARD)
+        {
+            OnModuleStart();
+        }
+        else
+        {
+            StoryBoardPopup storyPopup= StoryBoardPopup.ShowStoyBoard(
+                string.Format("Assets/Preloads/Texture/storyboard/{0}.png", currentLevel),
+                "Assets/Preloads/Texture/storyboard/text.png",
+                string.Format("storyboard/{0}", currentLevel), 5f);
+            storyPopup.onCloseEvent.AddListener(() =>
+            {
+                // The scene lock is skipped only for level 1, so with currentLevel at 2 this level
+                // always shows the lock.
+                if (currentLevel > 1)
+                {
+                    ShowSceneLock(UnlockManager.GetSceneLevelName(currentLevel), () =>
+                    {
+                        OnModuleStart();
+                    });
+                }
+                else
+                {
+                    OnModuleStart();
+                }
+            });
+
+        }
+
+    }
+
+
+    public void OnModuleStart()
+    {
+        if (GameKit.DEBUG.NO_STORY)
+        {
+            OnViewStart();
+        }
+        else
+        {
+
+            BlockLayer.Show("BlockLayer2");
+            // Each call adds another handler, so OnModuleStart must run once per load, or Init and
+            // OnStoryStart run again.
+            storyController.OnPreloaded += delegate()
+            {
+                BlockLayer.Remove();
+                storyController.Init();
+                OnStoryStart();
+            };
+            storyController.StartPreLoad();
+        }
+    }
+
+    public void OnStoryStart()
+    {
+        uiController.OnExit();
+        viewController.OnExit();
+        storyController.OnEnter();
+    }
+
+    public void OnViewStart()
+    {
+        storyController.OnExit();
+
+        uiController.OnEnter();
+        viewController.OnEnter();
+    }
+
+    public void OnStoryEnd()
+    {
+        // When the story's first part ends, nextStep is SECOND and play moves to the decorating
+        // view. Any other step ends the level.
+        if (storyController.nextStep == BaseStoryView.EStoryStep.SECOND)
+        {
+            OnViewStart();
+        }
+        else
+        {
+           OnModuleEnd();
+        }
+    }
+
+    public void OnViewEnd()
+    {
+        // If the view ends while the story still expects SECOND, the dialogue scene resumes.
+        // Otherwise the level finishes.
+        if (storyController.nextStep == BaseStoryView.EStoryStep.SECOND)
+        {
+            OnStoryStart();
+        }
+        else
+        {
+            OnModuleEnd();
+        }
+    }
+
+    public void OnViewEnd(bool fade)
+    {
+        if (fade)
+        {
+            // OnViewEnd() runs only after the screen has faded to black.
+            BlockLayer.TransitionFade(Color.black, OnViewEnd);
+        }
+        else
+        {
+            OnViewEnd();
+        }
+    }
+
+    public void OnStoryEnd(bool fade)
+    {
+        if (fade)
+        {
+            BlockLayer.TransitionFade(Color.black, OnStoryEnd);
+        }
+        else
+        {
+            OnStoryEnd();
+        }
+    }
+
+    //所有动作游戏结束
+    public void OnModuleEnd()
+    {
+        StartCoroutine(ShowLevelComplete());
+    }
+
+    IEnumerator ShowLevelComplete()
+    {
+        int nextLevel = currentLevel + 1;
+
+        // The unlocked map level only ever rises, so replaying an earlier level never lowers it.
+        // The completion count is saved every time.
+        if (UnlockManager.instance.GetUnlockMapLevel() < nextLevel)
+        {
+            GameData.SharedData["UnlockedMap"] = nextLevel;
+            UnlockManager.instance.SetMapLevel(nextLevel);
+        }
+        UnlockManager.instance.SaveLvCompleteCount();
+
+        AudioManager.Instance.PlaySoundEffect("UI/MagicWand");
+        levelfinishParticle.Play();
+
+        // Input stays blocked for the 2 seconds the sound and particle play.
+        BlockLayer.Show("BlockLayer2");
+        yield return new WaitForSeconds(2f);
+        BlockLayer.Remove();
+        if (showStoryBoardEnd)
+        {
+            StoryBoardPopup storyPopup = StoryBoardPopup.ShowStoyBoardEnd(
+                string.Format("Assets/Preloads/Texture/storyboardend/{0}.png", currentLevel),
+                "Assets/Preloads/Texture/storyboardend/text.png",
+               string.Format("storyboardend/{0}", currentLevel), 5f);
+            // keepWindowsOnClose keeps the windows open when the illustration closes, so the
+            // present popup or map can follow.
+            storyPopup.keepWindowsOnClose = true;
+            storyPopup.onCloseEvent.AddListener(() =>
+            {
+
+                // The flag is cleared, so this end illustration plays at most once for this
+                // manager.
+                showStoryBoardEnd = false;
+
+                OnShowLevelComplete();
+            });
+        }
+        else {
+            OnShowLevelComplete();
+          }
+
+    }
+
+    /// <summary>
+    /// With showPresentPopup set, the reward popup appears. Otherwise the menu goes straight to the
+    /// map.
+    /// </summary>
+    void OnShowLevelComplete() {
+        if (showPresentPopup)
+            BasePopUp.Show<PresentPopupController>("PresentPopup");
+        else
+            uiController.kitMenu.GotoMap();
+    }
+
+    protected override void OnUnlockContents()
+    {
+        Debug.Log("OnUnlockContents");
+        // Unlocking contents opens every sidebar tool, while unlocking levels opens the bench
+        // tools.
+        uiController.UnlockAllSidebarTool();
+    }
+
+    protected override void OnUnlockLevels()
+    {
+        Debug.Log("OnUnlockLevels");
+
+        uiController.UnlockAllBenchTool();
+    }
+
+}
