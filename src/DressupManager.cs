@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using WFrame;
-using PelteRixTemplate;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Flow of the dress-up level: storyboard, then scene lock, then story, then play view, then story,

@@ -1,10 +1,8 @@
 using System;
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 using WFrame;
 using WFrame.Resource;
 using WFrame.PlugIn;
-using GameKit;
 
 /// <summary>
 /// Base for game screens. Start publishes this page as gamePageInstance, which the static

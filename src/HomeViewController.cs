@@ -4,6 +4,7 @@ using DragonBones;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using DG.Tweening;
+using WFrame;
 /// <summary>
 /// Home screen. The model animates on enter, and Play runs the men animation and then the bat
 /// animation. The view then fades out to HomeManager.OnSceneEnd exactly once.

@@ -1,5 +1,6 @@
 using System.Collections;
 using WFrame;
+using WFrame.PlugIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -9,7 +9,7 @@ using WFrame;
 /// UI layer of the memory scene. It drives the two benches: the FORWARD menu item switches from the
 /// first bench to the second, and finishing the second bench ends the view.
 /// </summary>
-public class MemoryUIController : BaseLayerWidget
+public partial class MemoryUIController : BaseLayerWidget
 {
     [Space]
     public GameObject benchFirst;

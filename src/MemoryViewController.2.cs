@@ -11,7 +11,7 @@ using WFrame;
 /// small box and the big box. Wiping the dusty photo leads to Jacob's first line, an illustrated
 /// flashback, his second line, and finally the end of the view.
 /// </summary>
-public class MemoryViewController : BaseView
+public partial class MemoryViewController : BaseView
 {
 
     MemoryManager Manager;

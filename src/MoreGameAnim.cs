@@ -3,6 +3,7 @@
 /// </summary>
 using UnityEngine;
 using DG.Tweening;
+using WFrame;
 
 public class MoreGameAnim : MonoBehaviour
 {

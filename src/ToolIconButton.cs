@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 
 using WFrame.PlugIn;
 using WFrame;
-using GameKit;
 using DG.Tweening;
 using UnityEngine.Events;
 

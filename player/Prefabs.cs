@@ -1,0 +1,75 @@
+// The host's part: the prefabs the game loads by name from Resources, built as Unity would load
+// them from prefab data (buttons scene-wired to their own popup).
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using WFrame;
+
+namespace Player
+{
+    public static class Prefabs
+    {
+        static void Add(string name, Func<Transform, GameObject> build) =>
+            Resources.Register(name, Engine.BuildAsset(() =>
+            {
+                var img = Stage.Image(name, null, 0, 0, 1024, 768, true);
+                img.color = new Color(0, 0, 0, 0.5f);
+                build(img.transform);
+                return img.gameObject;
+            }));
+
+        static T Popup<T>(Transform root) where T : Component => root.gameObject.AddComponent<T>();
+
+        public static void Register()
+        {
+            Add("StoryBoardPopup", root =>
+            {
+                var p = Popup<StoryBoardPopup>(root);
+                p.image = Stage.Image("Picture", root, 0, 40, 900, 600);
+                p.textImage = Stage.Image("TextImage", root, 0, -320, 600, 80);
+                return null;
+            });
+            Add("PresentPopup", root =>
+            {
+                var p = Popup<PresentPopupController>(root);
+                Stage.Image("Present", root, 0, 40, 400, 400);
+                Stage.Button("PresentButton", root, 0, -250, p, c => c.OnClickOk());
+                return null;
+            });
+            Add("SceneLocked", root =>
+            {
+                root.GetComponent<Image>().raycastTarget = false;
+                var p = Popup<ScenLockedController>(root);
+                p.enabled = false;
+                p.lockPanel = Stage.Image("LockPanel", root, 0, 0, 1024, 768, true, false).gameObject;
+                Stage.Button("BuyButton", p.lockPanel.transform, 0, -200, p, c => c.OnClickBuy());
+                return null;
+            });
+            foreach (var name in new[] { "IapPopUp", "MiniIapPopup" })
+                Add(name, root =>
+                {
+                    var p = Popup<IapPopUp>(root);
+                    Stage.Button("BuyFull", root, 0, 0, p, c => c.OnClickBuy());
+                    p.videoButton = Stage.Button("VideoButton", root, 0, -120, p, c => c.OnClickVideo()).gameObject;
+                    p.videoButton.SetActive(false);
+                    Stage.Button("Close", root, 400, 300, p, c => c.Close());
+                    return null;
+                });
+            Resources.Register("IconParticle", Engine.BuildAsset(() => Stage.Particle("IconParticle", null).gameObject));
+            foreach (var name in new[] { "MakeupMouthPopup", "PartyMouthPopup" })
+                Add(name, root =>
+                {
+                    var p = Popup<LisptickPopupController>(root);
+                    p.layerLipstick = Stage.Go("LipstickLayer", root, 0, 0, false).AddComponent<SpriteRenderer>();
+                    p.colors = new[] { Color.red, new Color(1, 0.4f, 0.7f), new Color(0.6f, 0, 0.3f) };
+                    for (int i = 0; i < p.colors.Length; i++)
+                    {
+                        int index = i;
+                        Stage.Button("Color" + (i + 1), root, -200 + 200 * i, -250, p, c => c.OnClickColor(index));
+                    }
+                    Stage.Button("Confirm", root, 400, -300, p, c => c.OnClickConfirm());
+                    return null;
+                });
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using WFrame;
+
+public class DialogueViewController : BaseView
+{
+    public void OnEnter()
+    {
+    }
+
+    public void OnExit()
+    {
+    }
+}

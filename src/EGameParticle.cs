@@ -1,0 +1,7 @@
+public enum EGameParticle
+{
+    LEVELFINISH,
+    QUANPING,
+    QUANPINGSMALL,
+    TOGETHER
+}

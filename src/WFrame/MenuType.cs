@@ -1,0 +1,8 @@
+namespace WFrame
+{
+    public enum MenuType
+    {
+        FORWARD,
+        DONE
+    }
+}
