@@ -128,7 +128,6 @@ namespace UnityEngine
         static void Set(string key, string value) { Values[key] = value; Flush(); }
         static void Flush()
         {
-            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + p.Value));
         }
         static string Get(string key) => Values.TryGetValue(key, out var v) ? v : null;
@@ -158,7 +157,7 @@ namespace UnityEngine
         /// <summary>Under the system temp folder unless the host sets it.</summary>
         public static string persistentDataPath
         {
-            get => persistent ?? Path.Combine(Path.GetTempPath(), "storygame");
+            get { var p = persistent ?? Path.Combine(Path.GetTempPath(), "storygame"); Directory.CreateDirectory(p); return p; }
             set => persistent = value;
         }
     }

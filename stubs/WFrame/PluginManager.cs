@@ -1,7 +1,7 @@
 // Stand-in for the native service bridge (ads, billing, network) that the game reaches through
 // WFrame.PlugIn.PluginManager. Ad and store services are not rebuilt: a rewarded ad is never shown
 // and answers false, a purchase or restore answers unpaid. Only a test's own call may switch ads or
-// a product to granted. The network check answers on a later frame from the machine's real state.
+// a product to granted. The network check answers a second later from the machine's real state.
 using System;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
@@ -28,8 +28,9 @@ namespace WFrame.PlugIn
         /// <summary>Test side only: lets the store grant this product.</summary>
         public void GrantProductForTest(string productId) => granted.Add(productId);
 
+        /// <summary>The check takes a second, as a reachability probe does, then reports the machine's state.</summary>
         public void AddNetworkCheckCallBack(Action<string> callback) =>
-            DOTween.Sequence().AppendInterval(Engine.FrameTime).AppendCallback(() =>
+            DOTween.Sequence().SetUpdate(true).AppendInterval(1f).AppendCallback(() =>
                 callback(NetworkInterface.GetIsNetworkAvailable() ? "network available" : null));
 
         public void ShowInterstitialRewardAd(Action<bool> callback)
