@@ -54,10 +54,10 @@ namespace Player
             return trigger;
         }
 
-        /// <summary>A sidebar icon prefab: an icon with a ToolIconButton.</summary>
-        static GameObject Icon(string name) => Engine.BuildAsset(() =>
+        /// <summary>A sidebar icon prefab: an icon with a ToolIconButton, laid out at its place in the list.</summary>
+        static GameObject Icon(string name, int index) => Engine.BuildAsset(() =>
         {
-            var go = Stage.Image(name, null, 0, 0, 100, 100, true).gameObject;
+            var go = Stage.Image(name, null, 0, 250 - 120 * index, 100, 100, true).gameObject;
             go.AddComponent<ToolIconButton>().id = name;
             return go;
         });

@@ -80,7 +80,7 @@ namespace Player
         static void Drag(GameObject go, GameObject target, bool rub)
         {
             var (begin, drag, end) = EventSystem.DragHandlers(go);
-            if (begin == null) { Engine.Print("drag " + go.name + ": nothing took it"); return; }
+            if (begin.Count == 0) { Engine.Print("drag " + go.name + ": nothing took it"); return; }
             var drager = go.GetComponent<UGUIDrag>();
             Vector2 start = ScreenOf(go.transform.position);
             Vector2 trigger = drager ? ScreenOf(drager.TriggerPosition) : start;
@@ -88,13 +88,13 @@ namespace Player
             var e = new PointerEventData { position = start, pressPosition = start };
             Input.Press(start);
             Engine.Step();
-            begin.OnBeginDrag(e);
+            begin.ForEach(h => h.OnBeginDrag(e));
             e.dragging = true;
             void MoveTo(Vector2 to)
             {
                 e.delta = to - e.position; e.position = to;
                 Input.Move(to);
-                drag?.OnDrag(e);
+                drag.ForEach(h => h.OnDrag(e));
                 Engine.Step();
             }
             for (int i = 1; i <= 30; i++) MoveTo(Vector2.Lerp(start, goal, i / 30f));
@@ -112,7 +112,7 @@ namespace Player
                     }
             }
             Input.Release();
-            end?.OnEndDrag(e);
+            end.ForEach(h => h.OnEndDrag(e));
             Engine.Step();
         }
     }

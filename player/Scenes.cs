@@ -14,6 +14,7 @@ namespace Player
             SceneManager.Register("SceneLaunch", Launch);
             SceneManager.Register("SceneHome", Home);
             SceneManager.Register("SceneLevel1", Level1);
+            SceneManager.Register("SceneLevel2", Level2);
         }
 
         static UnityArmatureComponent Armature(string name, Transform parent = null, float x = 0, float y = 0, bool active = true) =>

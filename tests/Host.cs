@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -32,7 +33,8 @@ namespace Game.Tests
 
         public static void Run(params string[] commands)
         {
-            foreach (var c in commands) Player.Program.Run(c);
+            foreach (var c in commands) { Lines.Add("> " + c); Player.Program.Run(c); }
+            File.WriteAllLines("/tmp/lines.txt", Lines);
         }
 
         /// <summary>Index of the first printed line holding the text, after a given line; -1 if none.</summary>
@@ -49,6 +51,15 @@ namespace Game.Tests
                 Assert.True(next >= 0, "not printed in order: " + t + "\n" + string.Join("\n", Lines));
                 at = next;
             }
+        }
+
+        /// <summary>Begins behind the scene lock: takes the lock away as its removal does, granting nothing.</summary>
+        public static void BehindLock()
+        {
+            var lockController = Object.FindObjectOfType<ScenLockedController>();
+            Assert.NotNull(lockController);
+            Object.Destroy(lockController.gameObject);
+            lockController.removed();
         }
 
         public static void NoErrors() => Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));

@@ -24,7 +24,7 @@ namespace UnityEngine
         float endsAt = -1;
         public bool isPlaying => endsAt >= Time.time || (loop && endsAt >= 0);
         public void Play() { if (clip == null) return; endsAt = Time.time + clip.length; Played(clip); }
-        public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c != null) Played(c); }
+        public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c == null) return; endsAt = Math.Max(endsAt, Time.time + c.length); Played(c); }
         public void Stop() => endsAt = -1;
         void Played(AudioClip c) => Engine.Print("sound " + c.name + (mute || volume <= 0 || AudioListener.volume <= 0 ? " (silent)" : ""));
     }

@@ -164,28 +164,29 @@ namespace UnityEngine.EventSystems
 
         public bool IsPointerOverGameObject() => DrawOrder().Select(t => t.gameObject.GetComponent<Graphic>()).Any(g => g != null && Covers(g, Input.mousePosition));
 
-        static T Handler<T>(GameObject go) where T : class
+        /// <summary>Every active handler on the nearest object, from this one up, that has one (as ExecuteEvents does).</summary>
+        static List<T> Handlers<T>(GameObject go) where T : class
         {
             for (var t = go.transform; t != null; t = t.parent)
             {
-                var h = t.gameObject.components.OfType<T>().FirstOrDefault(c => c is Behaviour b ? b.isActiveAndEnabled : ((Component)(object)c).gameObject.activeInHierarchy);
-                if (h != null) return h;
+                var hs = t.gameObject.components.OfType<T>().Where(c => c is Behaviour b ? b.isActiveAndEnabled : ((Component)(object)c).gameObject.activeInHierarchy).ToList();
+                if (hs.Count > 0) return hs;
             }
-            return null;
+            return new List<T>();
         }
 
         /// <summary>Host side: a click on the object, as a tap at its screen point. Returns false when nothing took it.</summary>
         public static bool Click(GameObject go)
         {
             if (!go.activeInHierarchy || IsCovered(go)) return false;
-            var h = Handler<IPointerClickHandler>(go);
-            h?.OnPointerClick(new PointerEventData { position = ScreenOf(go.transform), pressPosition = ScreenOf(go.transform) });
-            return h != null;
+            var hs = Handlers<IPointerClickHandler>(go);
+            foreach (var h in hs) h.OnPointerClick(new PointerEventData { position = ScreenOf(go.transform), pressPosition = ScreenOf(go.transform) });
+            return hs.Count > 0;
         }
 
-        /// <summary>Host side: the drag handlers of the object under a drag gesture.</summary>
-        public static (IBeginDragHandler begin, IDragHandler drag, IEndDragHandler end) DragHandlers(GameObject go) =>
-            !go.activeInHierarchy || IsCovered(go) ? (null, null, null)
-                : (Handler<IBeginDragHandler>(go), Handler<IDragHandler>(go), Handler<IEndDragHandler>(go));
+        /// <summary>Host side: the drag handlers of the object under a drag gesture (none when it is covered).</summary>
+        public static (List<IBeginDragHandler> begin, List<IDragHandler> drag, List<IEndDragHandler> end) DragHandlers(GameObject go) =>
+            !go.activeInHierarchy || IsCovered(go) ? (new List<IBeginDragHandler>(), new List<IDragHandler>(), new List<IEndDragHandler>())
+                : (Handlers<IBeginDragHandler>(go), Handlers<IDragHandler>(go), Handlers<IEndDragHandler>(go));
     }
 }

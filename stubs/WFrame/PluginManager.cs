@@ -1,7 +1,8 @@
 // Stand-in for the native service bridge (ads, billing, network) that the game reaches through
-// WFrame.PlugIn.PluginManager. Ad and store services are not rebuilt: a rewarded ad is never shown
-// and answers false, a purchase or restore answers unpaid. Only a test's own call may switch ads or
-// a product to granted. The network check answers a second later from the machine's real state.
+// WFrame.PlugIn.PluginManager. Ad and store services are not rebuilt: a rewarded ad is never
+// shown and answers false, a purchase answers unpaid. Only a test's own call may switch ads or a
+// product to granted (a granted ad shows for a second of real time). The network check answers a
+// second later from the machine's real state.
 using System;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
@@ -37,7 +38,7 @@ namespace WFrame.PlugIn
         {
             if (!adsGranted) { callback?.Invoke(false); return; }
             OnAdsShowHandler?.Invoke(AdType.Video);
-            DOTween.Sequence().SetUpdate(true).AppendInterval(Engine.FrameTime).AppendCallback(() =>
+            DOTween.Sequence().SetUpdate(true).AppendInterval(1f).AppendCallback(() =>
             {
                 OnAdsRemoveHandler?.Invoke(AdType.Video);
                 callback?.Invoke(true);
