@@ -70,6 +70,23 @@ namespace Player
                     Stage.Button("Confirm", root, 400, -300, p, c => c.OnClickConfirm());
                     return null;
                 });
+            Add("MemoryCrayonPopup", root =>
+            {
+                var p = Popup<CrayonPopupController>(root);
+                p.color = new Color(0.9f, 0.5f, 0.1f);
+                var picture = Stage.Image("CrayonPicture", root, 0, 50, 500, 400);
+                var box = picture.gameObject.AddComponent<BoxCollider2D>();
+                box.size = new Vector2(500, 400);
+                p.painter = picture.gameObject.AddComponent<RenderTexturePainter>();
+                p.painter.size = box.size;
+                var crayon = Stage.Image("PopupCrayon", root, 400, -250, 110, 110, true).gameObject;
+                var drag = crayon.AddComponent<UGUIDrag>();
+                drag.dragTarget = (RectTransform)crayon.transform;
+                var tool = crayon.AddComponent<CollisionTriggerTool>();
+                tool.drager = drag; tool.targets = new Collider2D[] { box }; tool.painter = p.painter;
+                tool.onComplete.AddPersistentListener(p, (c, t) => c.OnColorComplete(t));
+                return null;
+            });
         }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using WFrame;
 
 /// <summary>
@@ -17,10 +18,10 @@ public class CrayonPopupController : BasePopUp
 
     public void OnColorComplete(CollisionTriggerTool tool)
     {
-        SpriteRenderer sprite = target.GetComponentInChildren<SpriteRenderer>(true);
-        if (sprite)
+        Graphic graphic = target.GetComponentInChildren<Graphic>(true);
+        if (graphic)
         {
-            sprite.color = color;
+            graphic.color = color;
         }
         GamePageManager.PlayParticle(EGameParticle.TOGETHER, target.position);
         Close();
