@@ -70,6 +70,17 @@ namespace Player
                     Stage.Button("Confirm", root, 400, -300, p, c => c.OnClickConfirm());
                     return null;
                 });
+            Add("YaoShuiPopup", root =>
+            {
+                var p = Popup<JuicePopupController>(root);
+                p.colors = new[] { new Color(1, 0.5f, 0.6f), new Color(0.7f, 0.2f, 0.4f) };
+                for (int i = 0; i < p.colors.Length; i++)
+                {
+                    int index = i;
+                    Stage.Button("Lotion" + (i + 1), root, -150 + 300 * i, 0, p, c => c.OnClickColor(index));
+                }
+                return null;
+            });
             Add("MemoryCrayonPopup", root =>
             {
                 var p = Popup<CrayonPopupController>(root);

@@ -83,8 +83,7 @@ namespace Player
             if (begin.Count == 0) { Engine.Print("drag " + go.name + ": nothing took it"); return; }
             var drager = go.GetComponent<UGUIDrag>();
             Vector2 start = ScreenOf(go.transform.position);
-            Vector2 trigger = drager ? ScreenOf(drager.TriggerPosition) : start;
-            Vector2 goal = ScreenOf(target.transform.position) + (start - trigger);
+            Vector2 offset = start - (drager ? ScreenOf(drager.TriggerPosition) : start);
             var e = new PointerEventData { position = start, pressPosition = start };
             Input.Press(start);
             Engine.Step();
@@ -97,18 +96,17 @@ namespace Player
                 drag.ForEach(h => h.OnDrag(e));
                 Engine.Step();
             }
-            for (int i = 1; i <= 30; i++) MoveTo(Vector2.Lerp(start, goal, i / 30f));
+            // The target is read again each frame: the view may zoom while the tool travels.
+            for (int i = 1; i <= 30; i++) MoveTo(Vector2.Lerp(start, ScreenOf(target.transform.position) + offset, i / 30f));
             if (rub)
             {
                 var box = target.GetComponent<Collider2D>();
-                var size = box ? box.bounds.size : Vector3.one;
-                Vector2 lo = ScreenOf(target.transform.position - size / 2), hi = ScreenOf(target.transform.position + size / 2);
                 for (int row = 0; row <= 8; row++)
                     for (int i = 0; i <= 12; i++)
                     {
+                        var b = box ? box.bounds : new Bounds(target.transform.position, Vector3.one);
                         float fx = row % 2 == 0 ? i / 12f : 1 - i / 12f;
-                        var spot = new Vector2(lo.x + (hi.x - lo.x) * fx, lo.y + (hi.y - lo.y) * row / 8f);
-                        MoveTo(spot + (start - trigger));
+                        MoveTo(ScreenOf(b.min + new Vector3(b.size.x * fx, b.size.y * row / 8f)) + offset);
                     }
             }
             Input.Release();

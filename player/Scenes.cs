@@ -16,6 +16,7 @@ namespace Player
             SceneManager.Register("SceneLevel1", Level1);
             SceneManager.Register("SceneLevel2", Level2);
             SceneManager.Register("SceneLevel3", Level3);
+            SceneManager.Register("SceneLevel4", Level4);
         }
 
         static UnityArmatureComponent Armature(string name, Transform parent = null, float x = 0, float y = 0, bool active = true) =>
