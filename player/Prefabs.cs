@@ -81,6 +81,23 @@ namespace Player
                 }
                 return null;
             });
+            Add("GuoZhiPopup", root =>
+            {
+                var p = Popup<GuoZhiPopupController>(root);
+                p.colors = new[] { new Color(1, 0.6f, 0), new Color(0.5f, 0, 0.5f) };
+                for (int i = 0; i < p.colors.Length; i++)
+                {
+                    int index = i;
+                    Stage.Button("Juice" + (i + 1), root, -150 + 300 * i, 0, p, c => c.OnClickJuice(index));
+                }
+                return null;
+            });
+            Add("WangYuanJingPopup", root =>
+            {
+                var p = Popup<WangYuanJingPopupController>(root);
+                Stage.Button("Look", root, 0, 0, p, c => c.OnClickLook());
+                return null;
+            });
             Add("MemoryCrayonPopup", root =>
             {
                 var p = Popup<CrayonPopupController>(root);

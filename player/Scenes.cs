@@ -17,6 +17,8 @@ namespace Player
             SceneManager.Register("SceneLevel2", Level2);
             SceneManager.Register("SceneLevel3", Level3);
             SceneManager.Register("SceneLevel4", Level4);
+            SceneManager.Register("SceneLevel5", Level5);
+            SceneManager.Register("SceneLevel6", Level6);
         }
 
         static UnityArmatureComponent Armature(string name, Transform parent = null, float x = 0, float y = 0, bool active = true) =>

@@ -34,7 +34,6 @@ namespace Game.Tests
         public static void Run(params string[] commands)
         {
             foreach (var c in commands) { Lines.Add("> " + c); Player.Program.Run(c); }
-            File.WriteAllLines("/tmp/lines.txt", Lines);
         }
 
         /// <summary>Index of the first printed line holding the text, after a given line; -1 if none.</summary>
