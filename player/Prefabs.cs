@@ -20,6 +20,16 @@ namespace Player
 
         static T Popup<T>(Transform root) where T : Component => root.gameObject.AddComponent<T>();
 
+        /// <summary>A row of buttons, each picking its own index on the popup.</summary>
+        static void Choices<T>(Transform root, string prefix, int count, T popup, Action<T, int> pick) where T : Component
+        {
+            for (int i = 0; i < count; i++)
+            {
+                int index = i;
+                Stage.Button(prefix + (i + 1), root, -200 + 200 * i, -250, popup, c => pick(c, index));
+            }
+        }
+
         public static void Register()
         {
             Add("StoryBoardPopup", root =>
@@ -62,11 +72,7 @@ namespace Player
                     var p = Popup<LisptickPopupController>(root);
                     p.layerLipstick = Stage.Go("LipstickLayer", root, 0, 0, false).AddComponent<SpriteRenderer>();
                     p.colors = new[] { Color.red, new Color(1, 0.4f, 0.7f), new Color(0.6f, 0, 0.3f) };
-                    for (int i = 0; i < p.colors.Length; i++)
-                    {
-                        int index = i;
-                        Stage.Button("Color" + (i + 1), root, -200 + 200 * i, -250, p, c => c.OnClickColor(index));
-                    }
+                    Choices(root, "Color", p.colors.Length, p, (c, i) => c.OnClickColor(i));
                     Stage.Button("Confirm", root, 400, -300, p, c => c.OnClickConfirm());
                     return null;
                 });
@@ -74,22 +80,14 @@ namespace Player
             {
                 var p = Popup<JuicePopupController>(root);
                 p.colors = new[] { new Color(1, 0.5f, 0.6f), new Color(0.7f, 0.2f, 0.4f) };
-                for (int i = 0; i < p.colors.Length; i++)
-                {
-                    int index = i;
-                    Stage.Button("Lotion" + (i + 1), root, -150 + 300 * i, 0, p, c => c.OnClickColor(index));
-                }
+                Choices(root, "Lotion", p.colors.Length, p, (c, i) => c.OnClickColor(i));
                 return null;
             });
             Add("GuoZhiPopup", root =>
             {
                 var p = Popup<GuoZhiPopupController>(root);
                 p.colors = new[] { new Color(1, 0.6f, 0), new Color(0.5f, 0, 0.5f) };
-                for (int i = 0; i < p.colors.Length; i++)
-                {
-                    int index = i;
-                    Stage.Button("Juice" + (i + 1), root, -150 + 300 * i, 0, p, c => c.OnClickJuice(index));
-                }
+                Choices(root, "Juice", p.colors.Length, p, (c, i) => c.OnClickJuice(i));
                 return null;
             });
             Add("WangYuanJingPopup", root =>

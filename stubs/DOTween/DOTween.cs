@@ -20,9 +20,7 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal TweenCallback onComplete, onStart;
-        internal bool started, killed, inSequence, playing = true, independent;
-        public bool IsActive() => !killed;
-        public bool IsPlaying() => playing && !killed;
+        internal bool started, killed, independent;
 
         internal abstract void Startup();
         internal abstract void Apply(float position);
@@ -49,7 +47,7 @@ namespace DG.Tweening
 
         internal void Tick(float dt)
         {
-            if (killed || !playing) return;
+            if (killed) return;
             elapsed += dt;
             if (elapsed < delay) return;
             bool done = Goto(elapsed - delay);
@@ -62,8 +60,8 @@ namespace DG.Tweening
             if (complete) { Goto(loops == -1 ? durationOneLoop : durationOneLoop * loops); killed = true; onComplete?.Invoke(); }
             killed = true;
         }
-        public void Play() => playing = true;
-        public void Pause() => playing = false;
+        /// <summary>Tweens play on their own (autoplay), as the game's settings have them.</summary>
+        public void Play() { }
 
         internal static float Eval(Ease e, float t)
         {
@@ -160,7 +158,7 @@ namespace DG.Tweening
             return t;
         }
         static void DontDestroyOnLoad(GameObject go) => UnityEngine.Object.DontDestroyOnLoad(go);
-        internal static void Adopt(Tween t) { tweens.Remove(t); t.inSequence = true; }
+        internal static void Adopt(Tween t) => tweens.Remove(t);
 
         public static Sequence Sequence() => Add(new Sequence());
 
@@ -185,7 +183,6 @@ namespace DG.Tweening
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independent = isIndependentUpdate; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
     }
 
     public static class ShortcutExtensions

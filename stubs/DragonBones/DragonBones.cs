@@ -11,7 +11,6 @@ namespace DragonBones
     public class EventObject
     {
         public const string COMPLETE = "complete";
-        public const string LOOP_COMPLETE = "loopComplete";
         public string type;
         public string animationName;
     }
@@ -26,14 +25,11 @@ namespace DragonBones
         internal bool playing;
         public float timeScale = 1f;
         public string lastAnimationName => current;
-        public bool isPlaying => playing;
-        public bool isCompleted => !playing && current != null;
         public void Play(string animationName, int playTimes = -1)
         {
             current = animationName; this.playTimes = playTimes < 0 ? 0 : playTimes;
             played = 0; time = 0; playing = true;
         }
-        public void Stop() => playing = false;
     }
 
     public class UnityArmatureComponent : MonoBehaviour

@@ -134,15 +134,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => Set(key, value.ToString());
         public static int GetInt(string key, int defaultValue = 0) => int.TryParse(Get(key), out var v) ? v : defaultValue;
-        public static void SetFloat(string key, float value) => Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            float.TryParse(Get(key), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : defaultValue;
-        public static void SetString(string key, string value) => Set(key, value);
-        public static string GetString(string key, string defaultValue = "") => Get(key) ?? defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Flush(); }
-        public static void DeleteAll() { Values.Clear(); if (File.Exists(FilePath)) File.Delete(FilePath); }
-        public static void Save() { }
     }
 
     public enum RuntimePlatform { OSXEditor, WindowsEditor, LinuxEditor, IPhonePlayer, Android, LinuxPlayer }
@@ -170,17 +161,12 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name; }
-
     public static class SceneManager
     {
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        static string active = "";
 
         /// <summary>Host side: the builder that makes a scene's objects the way Unity loads them from scene data.</summary>
         public static void Register(string name, Action build) => builders[name] = build;
-
-        public static Scene GetActiveScene() => new Scene { name = active };
 
         public static void LoadScene(string name)
         {
@@ -191,7 +177,6 @@ namespace UnityEngine.SceneManagement
         internal static void DoLoad(string name)
         {
             foreach (var g in Engine.Live().Where(g => g.transform.parent == null && !g.keepOnLoad)) Engine.DestroyNow(g);
-            active = name;
             Engine.Print("scene " + name + " loaded");
             if (builders.TryGetValue(name, out var build)) Engine.Deferred(() => { build(); return 0; });
         }

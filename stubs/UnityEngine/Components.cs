@@ -19,20 +19,19 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, playOnAwake = true;
         public float volume = 1f;
         float endsAt = -1;
         public bool isPlaying => endsAt >= Time.time || (loop && endsAt >= 0);
         public void Play() { if (clip == null) return; endsAt = Time.time + clip.length; Played(clip); }
         public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c == null) return; endsAt = Math.Max(endsAt, Time.time + c.length); Played(c); }
         public void Stop() => endsAt = -1;
-        void Played(AudioClip c) => Engine.Print("sound " + c.name + (mute || volume <= 0 || AudioListener.volume <= 0 ? " (silent)" : ""));
+        void Played(AudioClip c) => Engine.Print("sound " + c.name + (volume <= 0 || AudioListener.volume <= 0 ? " (silent)" : ""));
     }
 
     public class Camera : Behaviour
     {
         public float orthographicSize = 3.84f;
-        public bool orthographic = true;
         public static Camera main => Engine.Live().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
             .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
         float HalfWidth => orthographicSize * Screen.width / Screen.height;
@@ -115,8 +114,6 @@ namespace UnityEngine
                 .Where(c => c.OverlapPoint(p) && (mask == -1 || (mask & (1 << c.gameObject.layer)) != 0));
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1) =>
             At(origin, layerMask).Select(c => new RaycastHit2D { collider = c }).ToArray();
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = -1) => At(point, layerMask).LastOrDefault();
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = -1) => At(point, layerMask).ToArray();
     }
 
     public struct LayerMask
@@ -200,22 +197,21 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Mouse state, set by the host; a press or release shows in GetMouseButtonDown/Up for one frame.</summary>
+    /// <summary>Mouse state, set by the host; a press shows in GetMouseButtonDown for one frame.</summary>
     public static class Input
     {
-        static bool pressed, pendingDown, pendingUp, down, up;
+        static bool pressed, pendingDown, down;
         public static Vector3 mousePosition;
         public static bool multiTouchEnabled;
         public static int touchCount => 0;
         public static bool GetMouseButton(int button) => button == 0 && pressed;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
-        public static bool GetMouseButtonUp(int button) => button == 0 && up;
 
         public static void Press(Vector2 screen) { mousePosition = screen; pressed = true; pendingDown = true; }
         public static void Move(Vector2 screen) => mousePosition = screen;
-        public static void Release() { if (pressed) { pressed = false; pendingUp = true; } }
-        internal static void BeginFrame() { down = pendingDown; up = pendingUp; pendingDown = pendingUp = false; }
-        internal static void Reset() { pressed = pendingDown = pendingUp = down = up = false; mousePosition = Vector3.zero; }
+        public static void Release() => pressed = false;
+        internal static void BeginFrame() { down = pendingDown; pendingDown = false; }
+        internal static void Reset() { pressed = pendingDown = down = false; mousePosition = Vector3.zero; }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }

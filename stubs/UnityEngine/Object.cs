@@ -122,11 +122,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             transform.Walk().Where(t => includeInactive || t.gameObject.activeInHierarchy)
                 .SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-            return default;
-        }
 
         public void SendMessage(string method, SendMessageOptions options = SendMessageOptions.RequireReceiver) => SendMessage(method, null, options);
         public void SendMessage(string method, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -142,11 +137,9 @@ namespace UnityEngine
             if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver");
         }
 
-        public bool CompareTag(string t) => tag == t;
         public static GameObject Find(string name) => Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => Engine.Live().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -161,9 +154,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
         public void SendMessage(string method, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(method, options);
-        public bool CompareTag(string t) => go.tag == t;
     }
 
     public class Behaviour : Component
@@ -211,11 +202,7 @@ namespace UnityEngine
             Engine.Resume(co);
             return co;
         }
-        public void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; coroutines.Remove(co); } }
         public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; coroutines.Clear(); }
-        public void Invoke(string method, float time) =>
-            DG.Tweening.DOTween.Sequence().AppendInterval(time).AppendCallback(() => { if (this) Engine.FindMethod(GetType(), method).Invoke(this, null); });
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }

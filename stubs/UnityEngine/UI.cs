@@ -30,7 +30,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction a) => calls.Add(a);
         public void RemoveListener(UnityAction a) => calls.Remove(a);
-        public void RemoveAllListeners() => calls.Clear();
         /// <summary>Scene wiring, as the inspector stores it: a call on a target object, re-pointed when the target is copied.</summary>
         public void AddPersistentListener<T>(T target, Action<T> call) where T : Object => persistent.Add((target, call));
         public void Invoke()
@@ -45,7 +44,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> a) => calls.Add(a);
         public void RemoveListener(UnityAction<T0> a) => calls.Remove(a);
-        public void RemoveAllListeners() => calls.Clear();
         public void AddPersistentListener<T>(T target, Action<T, T0> call) where T : Object => persistent.Add((target, call));
         public void Invoke(T0 arg)
         {
@@ -69,9 +67,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Type type;
         public float fillAmount = 1f;
         public void SetNativeSize() { }
     }
@@ -112,8 +108,6 @@ namespace UnityEngine.EventSystems
 
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -123,7 +117,6 @@ namespace UnityEngine.EventSystems
     {
         public Vector2 position, pressPosition, delta;
         public bool dragging;
-        public GameObject pointerPress;
     }
 
     public class EventSystem : Behaviour
