@@ -52,6 +52,8 @@ namespace Player
             ui.layerBench = ui.benchFirst = bench.gameObject;
             ui.benchSecond = Bench("LayerBenchSec", canvas).gameObject;
             ui.kitNext = MenuButton("Next", canvas, ui.kitMenu, MenuType.FORWARD, 300);
+            ui.kitNext.gameObject.SetActive(true);
+            ui.kitNext.transform.localPosition = ui.kitNext.posIn;
             SidebarTool("ToolHuaPing", bench, -400, tableTop, view.targetHuaPing, "Vase1", "Vase2", "Vase3");
             SidebarTool("ToolWangYuanJing", bench, -250, telescopeNode, null);
             Drag(Tool("ToolYeCanHe", bench, -100), spot).onHover.AddListener(view.OnHoverYeCanHe);

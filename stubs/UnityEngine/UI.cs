@@ -80,7 +80,6 @@ namespace UnityEngine.UI
             get => value;
             set { this.value = value; if (!string.IsNullOrEmpty(value) && isActiveAndEnabled) Engine.Print("text: " + value); }
         }
-        void OnEnable() { if (!string.IsNullOrEmpty(value)) Engine.Print("text: " + value); }
     }
 
     public class Selectable : Behaviour { public bool interactable = true; }
