@@ -84,6 +84,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShopSellsTheFullVersionOnlyWhenTheStoreGrantsIt()
+        {
+            Host.Start("SceneHome");
+            var icon = Icon("ShellIap", ToolIconButton.LockType.Iap, GameObject.FindWithTag("Canvas").transform);
+            Host.Run("wait 0.1", "click ShellIap", "click BuyFull");
+            Assert.NotNull(GameObject.Find("IapPopUp(Clone)"));
+
+            PluginManager.Instance.GrantProductForTest(UnlockManager.all_content);
+            UnlockManager.instance.Purchase(UnlockManager.all_content, null);
+            Assert.True(UnlockManager.instance.GetSideIconUnlockStatus(icon));
+            Assert.False(UnlockManager.instance.GetMapSceneUnlockStatus("SceneLevel2"));
+
+            PluginManager.Instance.GrantProductForTest(UnlockManager.full_version);
+            Host.Run("click BuyFull");
+            Assert.Null(GameObject.Find("IapPopUp(Clone)"));
+            Assert.True(UnlockManager.instance.GetMapSceneUnlockStatus("SceneLevel2"));
+        }
+
+        [Fact]
         public void ContentAndLevelPurchasesUnlockSidebarAndBenchIcons()
         {
             Host.Start("SceneLevel1");
