@@ -133,9 +133,9 @@ namespace UnityEngine.EventSystems
             return screen.x >= Math.Min(a.x, b.x) && screen.x <= Math.Max(a.x, b.x) && screen.y >= Math.Min(a.y, b.y) && screen.y <= Math.Max(a.y, b.y);
         }
 
-        /// <summary>UI draw order: depth-first under the canvases, later is above; world objects lie under all UI.</summary>
+        /// <summary>UI draw order: canvases by sorting order, then depth-first, later is above; world objects lie under all UI.</summary>
         static List<Transform> DrawOrder() => Engine.Live().Where(g => g.transform.parent == null && g.GetComponent<Canvas>() != null)
-            .SelectMany(g => g.transform.Walk()).ToList();
+            .OrderBy(g => g.GetComponent<Canvas>().sortingOrder).SelectMany(g => g.transform.Walk()).ToList();
 
         static bool Related(Transform a, Transform b)
         {
