@@ -20,7 +20,9 @@ namespace Game.Tests
             Engine.Reset();
             Lines.Clear();
             Engine.Output = Lines.Add;
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "storygame-tests", Guid.NewGuid().ToString("N"));
+            var data = Path.Combine(Path.GetTempPath(), "storygame-tests");
+            if (Directory.Exists(data)) Directory.Delete(data, true);
+            Application.persistentDataPath = Path.Combine(data, Guid.NewGuid().ToString("N"));
             WFrame.GameData.SharedData.Clear();
             WFrame.GameData.Instance.Retains.Clear();
         }
