@@ -56,10 +56,8 @@ namespace UnityEngine
 
     public class SpriteRenderer : Behaviour
     {
-        public Sprite sprite;
         public Color color = Color.white;
         public int sortingOrder;
-        public Material material;
     }
 
     public class ParticleSystem : Component
@@ -68,7 +66,6 @@ namespace UnityEngine
         float endsAt = -1;
         public bool isPlaying => endsAt >= Time.time;
         public void Play() { endsAt = Time.time + duration; }
-        public void Stop() { endsAt = -1; }
     }
 
     public struct Bounds
@@ -103,7 +100,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Transform transform => collider ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D h) => h.collider;
     }
 
@@ -122,7 +118,7 @@ namespace UnityEngine
         public static int NameToLayer(string name) => Array.IndexOf(names, name);
     }
 
-    public enum TextureFormat { RGB24, ARGB32, RGBA32 }
+    public enum TextureFormat { RGB24, RGBA32 }
 
     public class Texture2D : Object
     {

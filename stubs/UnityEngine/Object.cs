@@ -60,15 +60,13 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] types)
+        public GameObject(string name)
         {
             this.name = name;
             isAsset = Engine.buildingAsset;
             transform = new Transform();
             Attach(transform);
             if (!isAsset) Engine.Register(this);
-            foreach (var t in types) AddComponent(t);
         }
         internal GameObject(string name, Transform t)
         {
