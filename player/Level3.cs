@@ -34,7 +34,8 @@ namespace Player
             view.itemBookTips = new SpriteRenderer[5];
             var bench = Bench("LayerBench", canvas);
             ui.layerBench = ui.benchFirst = bench.gameObject;
-            ui.benchSecond = Bench("LayerBenchSec", canvas).gameObject;
+            var second = Bench("LayerBenchSec", canvas);
+            ui.benchSecond = second.gameObject;
             for (int i = 0; i < 5; i++)
             {
                 var place = Stage.Go("Place" + (i + 1), shelf, -1.2f + 0.6f * i).transform;
@@ -47,6 +48,7 @@ namespace Player
             var sticker = Node("Stickers", view.view, 0, 2.5f, 3);
             SidebarTool("Sticker", bench, 250, shelf.GetComponentInChildren<Collider2D>(), sticker, "Sticker1", "Sticker2", "Sticker3");
             Drag(Stage.Image("Crayon", bench.transform, 380, 0, 110, 110, true).gameObject, shelf.GetComponentInChildren<Collider2D>()).isSidebarTool = true;
+            SidebarTool("Frame", second, 0, Stage.Sprite("Wall", view.view, -2, 1.5f, 1.5f, 1), Node("Frames", view.view, -2, 1.5f, 3), "Frame1", "Frame2", "Frame3");
             ui.kitNext = MenuButton("Next", canvas, ui.kitMenu, MenuType.FORWARD, 300);
             view.kitDrawing = Kit("Drawing", canvas, Vector3.zero, new Vector3(0, -800));
 

@@ -37,6 +37,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FinishingTheSecondBenchEndsTheView()
+        {
+            Host.Start("SceneLevel3");
+            Host.Run("wait 5.2");
+            Host.BehindLock();
+            Host.Run("wait 2.5", "drag Sticker Slot1", "wait 0.5", "click Sticker1", "click SidebarDone", "wait 1", "click Next", "wait 3");
+            Assert.Null(GameObject.Find("Book1"));
+            Host.Run("drag Frame Wall", "wait 0.5", "click Frame1", "click SidebarDone", "wait 10");
+            Assert.True(GameObject.Find("Frames1").activeSelf);
+            Assert.Equal(4, PlayerPrefs.GetInt("UnlockedMap"));
+            Assert.NotNull(GameObject.Find("PresentPopup(Clone)"));
+            Host.NoErrors();
+        }
+
+        [Fact]
         public void CrayonOpensItsPopupAndOtherSidebarToolsTheirSidebar()
         {
             Host.Start("SceneLevel3");
