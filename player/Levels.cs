@@ -54,11 +54,17 @@ namespace Player
             return trigger;
         }
 
-        /// <summary>A sidebar icon prefab: an icon with a ToolIconButton, laid out at its place in the list.</summary>
+        /// <summary>
+        /// A sidebar icon prefab: an icon with a ToolIconButton, laid out at its place in the list.
+        /// The second icon is locked behind a rewarded video, the third behind the shop.
+        /// </summary>
         static GameObject Icon(string name, int index) => Engine.BuildAsset(() =>
         {
             var go = Stage.Image(name, null, 0, 250 - 120 * index, 100, 100, true).gameObject;
-            go.AddComponent<ToolIconButton>().id = name;
+            var icon = go.AddComponent<ToolIconButton>();
+            icon.id = name;
+            if (index == 1) { icon.lockType = ToolIconButton.LockType.Video; icon.adUnlockSprite = new Sprite(); }
+            if (index == 2) { icon.lockType = ToolIconButton.LockType.Iap; icon.iapUnlockSprite = new Sprite(); }
             return go;
         });
 

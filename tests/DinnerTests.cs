@@ -16,8 +16,8 @@ namespace Game.Tests
             Host.Run("wait 1.5");
             var bench = GameObject.Find("LayerBench").GetComponent<BenchKit>();
 
-            Host.Run("drag ToolHuaPing Table", "wait 0.5", "click Vase2", "click SidebarDone");
-            Assert.True(GameObject.Find("VaseShadow2").activeSelf);
+            Host.Run("drag ToolHuaPing Table", "wait 0.5", "click Vase1", "click SidebarDone");
+            Assert.True(GameObject.Find("VaseShadow1").activeSelf);
             Assert.True(bench.GetTool("ToolHuaPing").IsDone);
 
             Host.Run("drag ToolYeCanHe Spot", "wait 3");
@@ -33,7 +33,7 @@ namespace Game.Tests
 
             Host.Run("drag ToolWangYuanJing TelescopeNode", "wait 0.5", "click Look", "wait 0.5");
             Assert.True(bench.GetTool("ToolWangYuanJing").IsDone);
-            Host.Run("drag DengShi Ceiling", "wait 0.5", "click Lamp3", "click SidebarDone", "wait 40");
+            Host.Run("drag DengShi Ceiling", "wait 0.5", "click Lamp1", "click SidebarDone", "wait 40");
             Host.InOrder("sound lv5/5", "effect/4007/food", "sound lv5/3", "anim/lv5/1", "anim/lv5/2", "effect/4007/Bat",
                 "sound music/lv5", "anim/lv5/3", "anim/lv5/6", "sound UI/MagicWand");
             Assert.Equal(6, PlayerPrefs.GetInt("UnlockedMap"));

@@ -61,8 +61,8 @@ namespace Game.Tests
             Host.Run("rub PopupCrayon CrayonPicture", "wait 0.5");
             Assert.Null(GameObject.Find("MemoryCrayonPopup(Clone)"));
             Assert.NotEqual(Color.white, GameObject.Find("Crayon").GetComponent<Image>().color);
-            Host.Run("drag Sticker Slot1", "wait 0.5", "click Sticker2");
-            Assert.NotNull(GameObject.Find("Stickers2"));
+            Host.Run("drag Sticker Slot1", "wait 0.5", "click Sticker1");
+            Assert.NotNull(GameObject.Find("Stickers1"));
             Host.NoErrors();
         }
     }

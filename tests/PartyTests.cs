@@ -1,4 +1,3 @@
-using DragonBones;
 using UnityEngine;
 using WFrame;
 using Xunit;
@@ -17,10 +16,10 @@ namespace Game.Tests
             Host.BehindLock();
             Host.Run("wait 4");
             Assert.True(Host.Find("sound lv2/1") >= 0);
-            Host.Run("click DengShi", "drag DengShi Ceiling", "wait 0.5", "click Light2", "wait 0.1");
-            Assert.Equal("1", GameObject.Find("Light").GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
-            Host.Run("click SidebarDone", "drag Flower Table", "wait 0.5", "click Flower3", "click SidebarDone", "wait 1");
-            Assert.True(GameObject.Find("Flowers3").activeInHierarchy);
+            Host.Run("click DengShi", "drag DengShi Ceiling", "wait 0.5", "click Light1", "wait 0.1");
+            Assert.True(Object.FindObjectOfType<PartyUIController>().kitBench.GetTool("DengShi").IsDone);
+            Host.Run("click SidebarDone", "drag Flower Table", "wait 0.5", "click Flower1", "click SidebarDone", "wait 1");
+            Assert.True(GameObject.Find("Flowers1").activeInHierarchy);
             Host.Run("click Next", "wait 3", "drag Cake Table", "wait 0.5", "click Cake1", "click SidebarDone", "wait 1", "click Done", "wait 5");
             Host.Run("wait 40");
             Host.InOrder("sound lv2/1", "sound lv2/6", "anim/lv2/1", "anim/lv2/5", "anim/lv2/9", "sound UI/MagicWand");

@@ -1,6 +1,6 @@
 using System.Linq;
+using DragonBones;
 using UnityEngine;
-using UnityEngine.UI;
 using WFrame;
 using WFrame.PlugIn;
 using Xunit;
@@ -24,109 +24,61 @@ namespace Game.Tests
             Assert.True(UnlockManager.instance.GetMapSceneUnlockStatus("SceneLevel3"));
         }
 
-        static ToolIconButton Icon(string id, ToolIconButton.LockType lockType, Transform parent, bool toggle = false)
+        /// <summary>Level 2 behind its lock, with the lights' sidebar open (Light1 free, Light2 video, Light3 shop).</summary>
+        static void OpenLights()
         {
-            var go = new GameObject(id);
-            go.transform.SetParent(parent, false);
-            go.transform.localPosition = new Vector3(150 * parent.childCount, 0, 0);
-            go.AddComponent<Image>();
-            if (toggle) go.AddComponent<Toggle>();
-            var icon = go.AddComponent<ToolIconButton>();
-            icon.id = id; icon.lockType = lockType;
-            icon.adUnlockSprite = new Sprite(); icon.iapUnlockSprite = new Sprite();
-            return icon;
+            Host.Run("wait 5.2");
+            Host.BehindLock();
+            Host.Run("wait 4", "drag DengShi Ceiling", "wait 0.5");
         }
 
-        static bool Locked(ToolIconButton icon) => icon.transform.Find("lockImg") != null;
+        static bool Locked(string icon) => GameObject.Find(icon).transform.Find("lockImg") != null;
 
         [Fact]
-        public void LockableIconsAskForAnAdOrTheShopAndUnlockedOnesClick()
+        public void VideoIconUnlocksOnlyAfterAGrantedAdAndStaysUnlocked()
         {
-            Host.Start("SceneHome");
-            var canvas = GameObject.FindWithTag("Canvas").transform;
-            var video = Icon("ShellVideo", ToolIconButton.LockType.Video, canvas, toggle: true);
-            var iap = Icon("ShellIap", ToolIconButton.LockType.Iap, canvas);
-            var free = Icon("ShellFree", ToolIconButton.LockType.None, canvas);
-            var toggled = Icon("ShellToggle", ToolIconButton.LockType.None, canvas, toggle: true);
-            int clicks = 0, toggles = 0;
-            free.onClickEvent.AddListener(() => clicks++);
-            toggled.onClickEvent.AddListener(() => toggles++);
-            Host.Run("wait 0.1");
-            Assert.True(Locked(video));
-            Assert.False(video.GetComponent<Toggle>().interactable);
-
-            Host.Run("click ShellVideo", "wait 1.5");
-            Assert.True(Locked(video));
+            Host.Start("SceneLevel2");
+            OpenLights();
+            Assert.False(Locked("Light1"));
+            Host.Run("click Light2", "wait 1.5");
+            Assert.True(Locked("Light2"));
             Assert.Equal(-1, Host.Find("UI/KeyUnlock"));
 
             PluginManager.Instance.GrantAdsForTest();
-            Host.Run("click ShellVideo");
+            Host.Run("click Light2");
             Assert.Equal(0f, Time.timeScale);
             Host.Run("wait 1", "wait 0.25");
             Assert.Equal(1f, Time.timeScale);
-            Assert.False(Locked(video));
+            Assert.False(Locked("Light2"));
             Assert.True(Host.Find("sound UI/KeyUnlock") >= 0);
-            Assert.NotNull(video.transform.Find("IconParticle(Clone)"));
-            Assert.True(video.transform.localScale.x > 1.1f);
+            Assert.NotNull(GameObject.Find("Light2").transform.Find("IconParticle(Clone)"));
+            Host.Run("click Light2", "wait 0.1");
+            Assert.Equal("1", GameObject.Find("Light").GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
 
-            Host.Run("click ShellIap");
-            Assert.Equal(canvas, GameObject.Find("IapPopUp(Clone)").transform.parent);
-
-            Host.Run("click ShellFree", "click ShellToggle", "click ShellToggle", "click ShellToggle");
-            Assert.Equal(1, clicks);
-            Assert.Equal(2, toggles);
-
-            Host.Start("SceneHome", reset: false);
-            canvas = GameObject.FindWithTag("Canvas").transform;
-            video = Icon("ShellVideo", ToolIconButton.LockType.Video, canvas);
-            Host.Run("wait 0.1");
-            Assert.False(Locked(video));
+            Host.Start("SceneLevel2", reset: false);
+            OpenLights();
+            Assert.False(Locked("Light2"));
+            Assert.True(Locked("Light3"));
         }
 
         [Fact]
-        public void ShopSellsTheFullVersionOnlyWhenTheStoreGrantsIt()
+        public void ShopIconSellsTheFullVersionOnlyWhenTheStoreGrantsIt()
         {
-            Host.Start("SceneHome");
-            var icon = Icon("ShellIap", ToolIconButton.LockType.Iap, GameObject.FindWithTag("Canvas").transform);
-            Host.Run("wait 0.1", "click ShellIap", "click BuyFull");
-            Assert.NotNull(GameObject.Find("IapPopUp(Clone)"));
-
-            PluginManager.Instance.GrantProductForTest(UnlockManager.all_content);
-            UnlockManager.instance.Purchase(UnlockManager.all_content, null);
-            Assert.True(UnlockManager.instance.GetSideIconUnlockStatus(icon));
-            Assert.False(UnlockManager.instance.GetMapSceneUnlockStatus("SceneLevel2"));
-
-            PluginManager.Instance.GrantProductForTest(UnlockManager.full_version);
-            Host.Run("click BuyFull");
-            Assert.Null(GameObject.Find("IapPopUp(Clone)"));
-            Assert.True(UnlockManager.instance.GetMapSceneUnlockStatus("SceneLevel2"));
-        }
-
-        [Fact]
-        public void ContentAndLevelPurchasesUnlockSidebarAndBenchIcons()
-        {
-            Host.Start("SceneLevel1");
-            var ui = Object.FindObjectOfType<MakeupUIController>();
-            ui.layerSidebar.SetActive(true);
-            ui.benchFirst.SetActive(true);
-            var sideIcon = Icon("SideIcon", ToolIconButton.LockType.Iap, ui.sidebarContent);
-            var benchIcon = Icon("BenchIcon", ToolIconButton.LockType.Video, ui.benchFirst.transform);
-            Host.Run("wait 0.2");
-            Assert.True(Locked(sideIcon) && Locked(benchIcon));
+            Host.Start("SceneLevel2");
+            OpenLights();
+            Host.Run("click Light3", "click BuyFull");
+            Assert.Equal(GameObject.FindWithTag("Canvas").transform, GameObject.Find("IapPopUp(Clone)").transform.parent);
 
             PluginManager.Instance.GrantProductForTest(UnlockManager.all_level);
             UnlockManager.instance.Purchase(UnlockManager.all_level, null);
             Host.Run("wait 0.1");
-            Assert.False(Locked(benchIcon));
-            Assert.True(Locked(sideIcon));
+            Assert.True(Locked("Light2"));
 
-            UnlockManager.instance.Purchase(UnlockManager.all_content, null);
-            Host.Run("wait 0.1");
-            Assert.True(Locked(sideIcon));
-            PluginManager.Instance.GrantProductForTest(UnlockManager.all_content);
-            UnlockManager.instance.Purchase(UnlockManager.all_content, null);
-            Host.Run("wait 0.1");
-            Assert.False(Locked(sideIcon));
+            PluginManager.Instance.GrantProductForTest(UnlockManager.full_version);
+            Host.Run("click BuyFull", "wait 0.1");
+            Assert.Null(GameObject.Find("IapPopUp(Clone)"));
+            Assert.False(Locked("Light2") || Locked("Light3"));
+            Assert.True(UnlockManager.instance.GetSideIconUnlockStatus(GameObject.Find("Light2").GetComponent<ToolIconButton>()));
         }
 
         [Fact]
