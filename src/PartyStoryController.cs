@@ -110,7 +110,7 @@ public class PartyStoryController : BaseStoryView
 
         talkSelena.strAnimHuXi = "moren2";
         talkSelena.PlayAnimation("3", 1, true);
-        talkSelena.kitModel.MoveOut();
+        talkHeidi.kitModel.MoveOut();
         kitPanel.MoveIn();
         // Waiting only half of kitPanel.duration lets Selena speak while the panel is still moving
         // in.
