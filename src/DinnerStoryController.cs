@@ -65,9 +65,10 @@ public class DinnerStoryController : BaseStoryView
 
     protected override IEnumerator OnStartAnimFirst()
     {
-        // The random idle loop first starts after a delay of 5 to 10 seconds.
+        // The random idle loop first starts after a delay of 5 to 10 seconds; stopping the loop
+        // also cancels this delayed start.
         float interval = UnityEngine.Random.Range(5f, 10f);
-        ActionKit.RunDelay(() => {
+        seqRandomAnim = ActionKit.RunDelay(() => {
             RandomAnimStart();
         }, interval);
 

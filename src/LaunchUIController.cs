@@ -103,6 +103,7 @@ public class LaunchUIController : MonoBehaviour
 
         yield return new WaitForSeconds(0.1f);
         m_bytes = texture.EncodeToPNG();
+        Destroy(texture);
         m_tempPath = SaveToLocal();
     }
 

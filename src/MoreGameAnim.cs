@@ -28,10 +28,10 @@ public class MoreGameAnim : MonoBehaviour
                 _baseScale = transform.localScale.x;
             }
             // Stops the running tween so rapid taps restart from the base scale instead of
-            // stacking.
+            // stacking: the sequence is targeted at the transform so that DOKill finds it.
             transform.DOKill();
 
-            var tween = DOTween.Sequence();
+            var tween = DOTween.Sequence().SetTarget(transform);
             // With base 1, changeScale 0.07 and during 0.4, it grows to 1.07 in 0.2s, then returns
             // in 0.2s.
             tween.Append(transform.DOScale(_baseScale * (1f + changeScale), during / 2));

@@ -59,9 +59,9 @@ namespace WFrame
             }
         }
 
-        public static void RunDelay(Action action, float seconds)
+        public static Sequence RunDelay(Action action, float seconds)
         {
-            DOTween.Sequence().AppendInterval(seconds).AppendCallback(() => action());
+            return DOTween.Sequence().AppendInterval(seconds).AppendCallback(() => action());
         }
     }
 }
