@@ -55,7 +55,7 @@ public class DialogueManager : GamePageManager
         
         // Order is storyboard, then the scene lock (only for levels above 1), then the module
         // start.
-        StoryBoardPopup.ShowStoyBoard(string.Format("Assets/Preloads/Texture/storyboard/{0}.png", currentLevel), "Assets/Preloads/Texture/storyboard/text.png", string.Format("storyboard/{0}", currentLevel), 3).onCloseEvent.AddListener(()=> 
+        StoryBoardPopup.ShowStoryBoard(string.Format("Assets/Preloads/Texture/storyboard/{0}.png", currentLevel), "Assets/Preloads/Texture/storyboard/text.png", string.Format("storyboard/{0}", currentLevel), 3).onCloseEvent.AddListener(()=> 
         {
             if(currentLevel > 1)
             {
@@ -206,7 +206,7 @@ public class DialogueManager : GamePageManager
         BlockLayer.Remove(0);
 		if (showStoryBoardEnd)
 		{
-			var storyBoardEnd = StoryBoardPopup.ShowStoyBoardEnd(string.Format("Assets/Preloads/Texture/storyboardend/{0}.png", currentLevel), "Assets/Preloads/Texture/storyboardend/text.png", string.Format("storyboardend/{0}", currentLevel), 5);
+			var storyBoardEnd = StoryBoardPopup.ShowStoryBoardEnd(string.Format("Assets/Preloads/Texture/storyboardend/{0}.png", currentLevel), "Assets/Preloads/Texture/storyboardend/text.png", string.Format("storyboardend/{0}", currentLevel), 5);
 			storyBoardEnd.keepWindowsOnClose = true;
 			storyBoardEnd.onCloseEvent.AddListener (()=>
 				{

@@ -46,7 +46,7 @@ public class DinnerManager : GamePageManager
         }
         else
         {
-            StoryBoardPopup.ShowStoyBoard(string.Format("Assets/Preloads/Texture/storyboard/{0}.png", currentLevel),
+            StoryBoardPopup.ShowStoryBoard(string.Format("Assets/Preloads/Texture/storyboard/{0}.png", currentLevel),
             "Assets/Preloads/Texture/storyboard/text.png", string.Format("storyboard/{0}", currentLevel), 5f)
             .onCloseEvent.AddListener(() =>
             {
@@ -195,7 +195,7 @@ public class DinnerManager : GamePageManager
         BlockLayer.Remove();
         if (showStoryBoardEnd)
         {
-            StoryBoardPopup keepPopup = StoryBoardPopup.ShowStoyBoardEnd(string.Format("Assets/Preloads/Texture/storyboardend/{0}.png", currentLevel),
+            StoryBoardPopup keepPopup = StoryBoardPopup.ShowStoryBoardEnd(string.Format("Assets/Preloads/Texture/storyboardend/{0}.png", currentLevel),
                 "Assets/Preloads/Texture/storyboardend/text.png", string.Format("storyboardend/{0}", currentLevel), 5f);
             keepPopup.keepWindowsOnClose = true;
             keepPopup.onCloseEvent.AddListener(() =>

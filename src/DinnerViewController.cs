@@ -116,7 +116,7 @@ public class DinnerViewController : BaseView
         {
             for (int i = 0; i < col.childCount; ++i)
             {
-                seq.Append(trans.DOMove(col.GetChild(i).position + tool.drager.orginToTriggerOffset, duration));
+                seq.Append(trans.DOMove(col.GetChild(i).position + tool.drager.originToTriggerOffset, duration));
             }
         }
         seq.Append(trans.DOJump(tranHeZi.position, 1, 1, 0.5f).SetEase(Ease.Linear));
@@ -228,7 +228,7 @@ public class DinnerViewController : BaseView
         {
             for (int i = 0; i < col.childCount; ++i)
             {
-                seq.Append(tran.DOMove(col.GetChild(i).position + tool.drager.orginToTriggerOffset, duration));
+                seq.Append(tran.DOMove(col.GetChild(i).position + tool.drager.originToTriggerOffset, duration));
             }
         }
         seq.Play();
@@ -248,17 +248,17 @@ public class DinnerViewController : BaseView
             {
                 // Needs a sibling named "water" with an Image. The "shadow" child is optional and
                 // fills alongside it over 2 s.
-                Transform wataerTran = col.parent.Find("water");
+                Transform waterTran = col.parent.Find("water");
                 UnityEngine.UI.Image imgWater =
-                    wataerTran.GetComponent<UnityEngine.UI.Image>();
+                    waterTran.GetComponent<UnityEngine.UI.Image>();
                 imgWater.DOFillAmount(1, 2f);
 
                 Transform shadowTran = imgWater.transform.Find("shadow");
                 if (null != shadowTran)
                 {
-                    UnityEngine.UI.Image imgShow =
+                    UnityEngine.UI.Image imgShadow =
                         shadowTran.GetComponent<UnityEngine.UI.Image>();
-                    imgShow.DOFillAmount(1, 2f);
+                    imgShadow.DOFillAmount(1, 2f);
                 }
             });
 

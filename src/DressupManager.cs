@@ -50,7 +50,7 @@ public class DressupManager : GamePageManager
             var path = string.Format("Assets/Preloads/Texture/storyboard/{0}.png", currentLevel);
             var textPath = "Assets/Preloads/Texture/storyboard/text.png";
 
-            StoryBoardPopup.ShowStoyBoard(path, textPath,
+            StoryBoardPopup.ShowStoryBoard(path, textPath,
             string.Format("storyboard/{0}", currentLevel), 5f).onCloseEvent.AddListener(() =>
             {
           
@@ -188,7 +188,7 @@ public class DressupManager : GamePageManager
             var path = string.Format("Assets/Preloads/Texture/storyboardend/{0}.png", currentLevel);
             var textPath = "Assets/Preloads/Texture/storyboardend/text.png";
 
-            var storyboard = StoryBoardPopup.ShowStoyBoardEnd(path,
+            var storyboard = StoryBoardPopup.ShowStoryBoardEnd(path,
             textPath,
             string.Format("storyboardend/{0}", currentLevel), 5f);
             storyboard.keepWindowsOnClose = true;

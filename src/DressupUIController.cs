@@ -17,7 +17,7 @@ public class DressupUIController : BaseLayerWidget
     void Start ()
     {
         Manager = DressupManager.Instance;
-        if (GameKit.isEdior)
+        if (GameKit.isEditor)
         {
 
         }

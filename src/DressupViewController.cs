@@ -347,7 +347,7 @@ public class DressupViewController : BaseView
         {
             for (int i = 0; i < col.childCount; i++)
             {
-                _sl.Append(mModel.DOMove(col.GetChild(i).position + tool.drager.orginToTriggerOffset, duration));
+                _sl.Append(mModel.DOMove(col.GetChild(i).position + tool.drager.originToTriggerOffset, duration));
             }
         }
         _sl.Append(mModel.DOMove(col.position + Vector3.down, duration));

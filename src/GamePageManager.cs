@@ -89,7 +89,7 @@ public abstract class GamePageManager : BasePageManager {
 		}
 	}
 
-	public static void PlayParticle(EGameParticle eType, Vector3 postion, string effect = null, bool isNew = false){
+	public static void PlayParticle(EGameParticle eType, Vector3 position, string effect = null, bool isNew = false){
 		ParticleSystem particle = null;
 		string defaultEffect = null;
 		switch(eType){
@@ -133,7 +133,7 @@ public abstract class GamePageManager : BasePageManager {
 			particle = clone.GetComponent<ParticleSystem>();
 			Destroy(clone,5f);
 		}
-		particle.transform.position = postion;
+		particle.transform.position = position;
 		particle.Play();
 		if(!string.IsNullOrEmpty(effect)){
 			WFrame.AudioManager.Instance.PlaySoundEffect(effect);

@@ -72,7 +72,7 @@ public class LaunchManager : MonoBehaviour
         AudioListener.volume = PlayerPrefs.GetInt("audio", 1);
         AudioManager.Instance.bgMusicVolume = bgVolume;
 
-        if (GameKit.isEdior)
+        if (GameKit.isEditor)
         {
             // In the editor, launch waits while the debug menu keeps debugLaunch set. Outside the
             // editor, Awake forces it to false.

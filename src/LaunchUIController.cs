@@ -15,14 +15,14 @@ public class LaunchUIController : MonoBehaviour
 #region camera    
     private string m_tempPath;
     private Rect m_rect;
-    private GameObject m_camereZone;
+    private GameObject m_cameraZone;
 #endregion camera
 
     void Awake()
     {
         // Forcing this off outside the editor hides the debug menu and keeps LaunchManager's
         // WaitUntil from blocking.
-        if (!GameKit.isEdior)
+        if (!GameKit.isEditor)
         {
             debugLaunch = false;
         }
@@ -54,11 +54,11 @@ public class LaunchUIController : MonoBehaviour
         // The capture defaults to the full screen. An active CameraZone narrows it: child 0 marks
         // the top-left corner and child 1 the bottom-right.
         m_rect = new Rect(0, 0, Screen.width, Screen.height);
-        m_camereZone = GameObject.FindGameObjectWithTag("CameraZone");
-        if (m_camereZone &&  m_camereZone.activeSelf)
+        m_cameraZone = GameObject.FindGameObjectWithTag("CameraZone");
+        if (m_cameraZone &&  m_cameraZone.activeSelf)
         {
-            Vector3 tl = m_camereZone.transform.GetChild(0).position;
-            Vector3 br = m_camereZone.transform.GetChild(1).position;
+            Vector3 tl = m_cameraZone.transform.GetChild(0).position;
+            Vector3 br = m_cameraZone.transform.GetChild(1).position;
             tl = Camera.main.WorldToScreenPoint(tl);
             br = Camera.main.WorldToScreenPoint(br);
 

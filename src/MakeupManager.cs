@@ -51,7 +51,7 @@ public class MakeupManager : GamePageManager
         {
             // The storyboard image and text are keyed by currentLevel, and the popup is shown for
             // 7 s.
-            StoryBoardPopup temp = StoryBoardPopup.ShowStoyBoard(string.Format("Assets/Preloads/Texture/storyboard/{0}.png", currentLevel),
+            StoryBoardPopup temp = StoryBoardPopup.ShowStoryBoard(string.Format("Assets/Preloads/Texture/storyboard/{0}.png", currentLevel),
                 "Assets/Preloads/Texture/storyboard/text.png",
                 string.Format("storyboard/{0}", currentLevel),
                 7f);
@@ -221,7 +221,7 @@ public class MakeupManager : GamePageManager
         BlockLayer.Remove();
         if (showStoryBoardEnd)
         {
-            StoryBoardPopup temp = StoryBoardPopup.ShowStoyBoardEnd(string.Format("Assets/Preloads/Texture/storyboardend/{0}.png", currentLevel),
+            StoryBoardPopup temp = StoryBoardPopup.ShowStoryBoardEnd(string.Format("Assets/Preloads/Texture/storyboardend/{0}.png", currentLevel),
                 "Assets/Preloads/Texture/storyboardend/text.png",
                 string.Format("storyboardend/{0}", currentLevel),
                 5f);

@@ -18,7 +18,7 @@ public class MakeupUIController : BaseLayerWidget
     {
         Manager = MakeupManager.Instance;
 
-        if (GameKit.isEdior)
+        if (GameKit.isEditor)
         {
         }
     }

@@ -29,7 +29,7 @@ public partial class MemoryUIController : BaseLayerWidget
         kitMenu.clickItemHandler -= OnClickMenuItem;
         kitMenu.clickItemHandler += OnClickMenuItem;
 
-        if (GameKit.isEdior)
+        if (GameKit.isEditor)
         {
 
         }

@@ -93,7 +93,7 @@ public partial class MemoryViewController : BaseView
 
         // Outside the editor the photo test shortcut is always turned off, whatever the inspector
         // says.
-        if (!GameKit.isEdior)
+        if (!GameKit.isEditor)
         {
             isTestPhoto = false;
         }
@@ -262,7 +262,7 @@ public partial class MemoryViewController : BaseView
         {
             for (int i = 0; i < col.childCount; i++)
             {
-                seq.Append(target.DOMove(col.GetChild(i).position + tool.drager.orginToTriggerOffset, dtime));
+                seq.Append(target.DOMove(col.GetChild(i).position + tool.drager.originToTriggerOffset, dtime));
             }
         }
 

@@ -44,7 +44,7 @@ public class PartyManager : GamePageManager
         }
         else
         {
-            StoryBoardPopup storyPopup= StoryBoardPopup.ShowStoyBoard(
+            StoryBoardPopup storyPopup= StoryBoardPopup.ShowStoryBoard(
                 string.Format("Assets/Preloads/Texture/storyboard/{0}.png", currentLevel),
                 "Assets/Preloads/Texture/storyboard/text.png",
                 string.Format("storyboard/{0}", currentLevel), 5f);
@@ -188,7 +188,7 @@ public class PartyManager : GamePageManager
         BlockLayer.Remove();
         if (showStoryBoardEnd)
         {
-            StoryBoardPopup storyPopup = StoryBoardPopup.ShowStoyBoardEnd(
+            StoryBoardPopup storyPopup = StoryBoardPopup.ShowStoryBoardEnd(
                 string.Format("Assets/Preloads/Texture/storyboardend/{0}.png", currentLevel),
                 "Assets/Preloads/Texture/storyboardend/text.png",
                string.Format("storyboardend/{0}", currentLevel), 5f);

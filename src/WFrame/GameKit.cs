@@ -9,7 +9,7 @@ namespace WFrame
     {
         public const string STUDIONAME = "story_";
 
-        public static bool isEdior
+        public static bool isEditor
         {
             get { return Application.isEditor; }
         }

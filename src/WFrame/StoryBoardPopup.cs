@@ -17,16 +17,16 @@ namespace WFrame
         [HideInInspector]
         public bool keepWindowsOnClose;
 
-        public static StoryBoardPopup ShowStoyBoard(string imagePath, string textImagePath, string voice, float seconds)
+        public static StoryBoardPopup ShowStoryBoard(string imagePath, string textImagePath, string voice, float seconds)
         {
             StoryBoardPopup popup = Show<StoryBoardPopup>("StoryBoardPopup");
             popup.Open(imagePath, textImagePath, voice, seconds);
             return popup;
         }
 
-        public static StoryBoardPopup ShowStoyBoardEnd(string imagePath, string textImagePath, string voice, float seconds)
+        public static StoryBoardPopup ShowStoryBoardEnd(string imagePath, string textImagePath, string voice, float seconds)
         {
-            return ShowStoyBoard(imagePath, textImagePath, voice, seconds);
+            return ShowStoryBoard(imagePath, textImagePath, voice, seconds);
         }
 
         private void Open(string imagePath, string textImagePath, string voice, float seconds)

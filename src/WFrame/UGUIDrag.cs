@@ -18,7 +18,7 @@ namespace WFrame
         public float backDuration = 0.3f;
 
         [HideInInspector]
-        public Vector3 orginToTriggerOffset;
+        public Vector3 originToTriggerOffset;
 
         public event Action<UGUIDrag> OnTweenOverAction;
         internal event Action onBeginDrag;
@@ -61,7 +61,7 @@ namespace WFrame
             dragging = true;
             Vector3 world = World(eventData);
             m_grab = dragTarget.position - new Vector3(world.x, world.y, dragTarget.position.z);
-            orginToTriggerOffset = dragTarget.position - TriggerPosition;
+            originToTriggerOffset = dragTarget.position - TriggerPosition;
             if (onBeginDrag != null) onBeginDrag();
         }
 
