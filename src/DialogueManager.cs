@@ -113,9 +113,7 @@ public class DialogueManager : GamePageManager
     /// </summary>
     public void OnStoryEnd()
     {
-        var nextStep = storyController.nextStep;
-
-        switch (nextStep)
+        switch (storyController.nextStep)
         {
             default:
                 OnViewStart();
@@ -132,9 +130,7 @@ public class DialogueManager : GamePageManager
     /// </summary>
     public void OnViewEnd()
     {
-        var nextStep = storyController.nextStep;
-
-        switch (nextStep)
+        switch (storyController.nextStep)
         {
             case BaseStoryView.EStoryStep.SECOND:
                 OnStoryStart();

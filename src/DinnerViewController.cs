@@ -150,11 +150,10 @@ public class DinnerViewController : BaseView
             Transform item = tranHeZiItems.GetChild(i);
 
             Transform child = item.GetChild(0);
-            Transform temp = item.GetChild(1);
             SpriteRenderer sprite = child.GetComponent<SpriteRenderer>();
             sprite.sortingOrder += 10;
 
-            child.DOJump(temp.position, 1, 1, 0.5f);
+            child.DOJump(item.GetChild(1).position, 1, 1, 0.5f);
 
             if (i % 2 == 0)
                 AudioManager.Instance.PlaySoundEffect("effect/4007/food");

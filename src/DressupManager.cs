@@ -111,8 +111,7 @@ public class DressupManager : GamePageManager
     public void OnStoryEnd()
     {
         // A SECOND step goes to the play view. Any other step finishes the level.
-        BaseStoryView.EStoryStep andStep = storyController.nextStep;
-        switch (andStep)
+        switch (storyController.nextStep)
         {
             case BaseStoryView.EStoryStep.SECOND:
                 OnViewStart();

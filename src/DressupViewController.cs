@@ -311,7 +311,7 @@ public class DressupViewController : BaseView
     {
         if (CheckHuZiDone())
         {
-            JuicePopupController pop = BasePopUp.Show<JuicePopupController>("YaoShuiPopup", toolYaoShui.transform);
+            BasePopUp.Show<JuicePopupController>("YaoShuiPopup", toolYaoShui.transform);
             // The lotion sound plays only on the first successful open.
             if (!effectYaoShuiPlayed)
             {
@@ -338,27 +338,27 @@ public class DressupViewController : BaseView
         tool.SetDragEnable(false);
 
         Transform col = tool.currentCollider.transform;
-        RectTransform mModel = tool.drager.dragTarget;
+        RectTransform target = tool.drager.dragTarget;
         float duration = 0.4f;
-        Sequence _sl = DOTween.Sequence();
+        Sequence _seq = DOTween.Sequence();
         // With two or more child points, the bottle visits each child in order, 0.4 s each, before
         // settling one unit below the collider. With fewer children it goes straight there.
         if (col.childCount >= 2)
         {
             for (int i = 0; i < col.childCount; i++)
             {
-                _sl.Append(mModel.DOMove(col.GetChild(i).position + tool.drager.originToTriggerOffset, duration));
+                _seq.Append(target.DOMove(col.GetChild(i).position + tool.drager.originToTriggerOffset, duration));
             }
         }
-        _sl.Append(mModel.DOMove(col.position + Vector3.down, duration));
-        _sl.Play();
+        _seq.Append(target.DOMove(col.position + Vector3.down, duration));
+        _seq.Play();
 
         // Timeline after the move: the liquid runs to the target and drains over 1 s. At 1.2 s it
         // flattens for 0.5 s and the lips stop. At 2 s the tool returns and input unblocks. Done
         // is reported when the return tween ends.
-        _sl.OnComplete(() =>
+        _seq.OnComplete(() =>
         {
-            tranWaterYaoShui.position = mModel.position;
+            tranWaterYaoShui.position = target.position;
             tranWaterYaoShui.gameObject.SetActive(true);
 
             tranWaterYaoShui.DOMove(col.position, 1f);

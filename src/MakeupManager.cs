@@ -51,11 +51,11 @@ public class MakeupManager : GamePageManager
         {
             // The storyboard image and text are keyed by currentLevel, and the popup is shown for
             // 7 s.
-            StoryBoardPopup temp = StoryBoardPopup.ShowStoryBoard(string.Format("Assets/Preloads/Texture/storyboard/{0}.png", currentLevel),
+            StoryBoardPopup storyPopup = StoryBoardPopup.ShowStoryBoard(string.Format("Assets/Preloads/Texture/storyboard/{0}.png", currentLevel),
                 "Assets/Preloads/Texture/storyboard/text.png",
                 string.Format("storyboard/{0}", currentLevel),
                 7f);
-            temp.onCloseEvent.AddListener(() => 
+            storyPopup.onCloseEvent.AddListener(() => 
             {
                 // Level 1 starts directly. Later levels first go through ShowSceneLock, whose
                 // callback starts the module.
@@ -221,12 +221,12 @@ public class MakeupManager : GamePageManager
         BlockLayer.Remove();
         if (showStoryBoardEnd)
         {
-            StoryBoardPopup temp = StoryBoardPopup.ShowStoryBoardEnd(string.Format("Assets/Preloads/Texture/storyboardend/{0}.png", currentLevel),
+            StoryBoardPopup storyPopup = StoryBoardPopup.ShowStoryBoardEnd(string.Format("Assets/Preloads/Texture/storyboardend/{0}.png", currentLevel),
                 "Assets/Preloads/Texture/storyboardend/text.png",
                 string.Format("storyboardend/{0}", currentLevel),
                 5f);
-            temp.keepWindowsOnClose = true;
-            temp.onCloseEvent.AddListener(() => 
+            storyPopup.keepWindowsOnClose = true;
+            storyPopup.onCloseEvent.AddListener(() => 
             {
                 // Clearing the flag means a later completion goes straight to OnShowLevelComplete.
                 showStoryBoardEnd = false;

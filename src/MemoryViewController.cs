@@ -228,15 +228,13 @@ public partial class MemoryViewController : BaseView
         {
             for (int i = 0; i < itemBookTips.Length; i++)
             {
-                SpriteRenderer item = itemBookTips[i];
-                ShowOneBookTips(item, visible);
+                ShowOneBookTips(itemBookTips[i], visible);
             }
             return;
         }
 
         // index must be a valid position in itemBookTips. Only -1 means all tips.
-        SpriteRenderer item2 = itemBookTips[index];
-        ShowOneBookTips(item2, visible);
+        ShowOneBookTips(itemBookTips[index], visible);
     }
     #endregion
 

@@ -118,17 +118,17 @@ public class PartyStoryController : BaseStoryView
 
         // Selena's animation is slowed to 0.8 for this two-part line and restored to 1 afterwards.
         talkSelena.animModel.timeScale = 0.8f;
-        // tempTime splits 5 seconds: 5 - 1 = 4 s for the first sentence and 1 s for "My name's
-        // Selena."
-        float tempTime = 1f;
+        // The 5 s line is split in two: 5 - second = 4 s for the first sentence and second = 1 s
+        // for "My name's Selena."
+        float second = 1f;
         text = "You made it! Oh, I didn't get a chance to introduce myself last time.";
         effect = "anim/lv2/3";
-        duration = 5f - tempTime;
+        duration = 5f - second;
         yield return talkSelena.ShowPanel(text, effect, duration, false);
 
         text = "My name's Selena.";
         effect = string.Empty;
-        duration = tempTime;
+        duration = second;
         yield return talkSelena.ShowPanel(text, effect, duration);
 
         talkSelena.animModel.timeScale = 1f;

@@ -98,18 +98,18 @@ public class PartyViewController : BaseView
 
     public void OnClickToolIndex(int index)
     {
-        float tempTime = 1f;
+        float duration = 1f;
 
         switch (index)
         {
             case 1:
-                tranPanel.DOLocalMoveX(posxTool1, tempTime);
+                tranPanel.DOLocalMoveX(posxTool1, duration);
                 break;
             case 2:
-                tranPanel.DOLocalMoveX(posxTool2, tempTime);
+                tranPanel.DOLocalMoveX(posxTool2, duration);
                 break;
             case 3:
-                tranPanel.DOLocalMoveX(posxTool3, tempTime);
+                tranPanel.DOLocalMoveX(posxTool3, duration);
                 break;
             case 4:
                 // Tool 4 slides the panel right instead of to a fixed X. Any index outside 1 to 4
