@@ -185,8 +185,8 @@ public class DinnerStoryController : BaseStoryView
 
             talkSelena.animModel.gameObject.SetActive(false);
 
-            bg1.transform.DOScale(Vector3.one * 2, 1).SetEase(Ease.Linear);
-            bg1.transform.DOLocalMove(new Vector3(-2.73f, -6.8f, 0), 1).SetEase(Ease.Linear);
+            bg1.DOScale(Vector3.one * 2, 1).SetEase(Ease.Linear);
+            bg1.DOLocalMove(new Vector3(-2.73f, -6.8f, 0), 1).SetEase(Ease.Linear);
         });
 
         // This 2 s covers the fade and the bg1 zoom before the bat appears.
@@ -204,8 +204,8 @@ public class DinnerStoryController : BaseStoryView
             layerModel.SetActive(true);
             layerDrinkPanel.SetActive(true);
 
-            bg1.transform.localScale = Vector3.one;
-            bg1.transform.localPosition = Vector3.zero;
+            bg1.localScale = Vector3.one;
+            bg1.localPosition = Vector3.zero;
 
             talkBat.animModel.gameObject.SetActive(false);
 

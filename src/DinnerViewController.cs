@@ -180,7 +180,7 @@ public class DinnerViewController : BaseView
 
     public void OnClickToolGuoZhi(Transform tool)
     {
-        BasePopUp.Show<GuoZhiPopupController>("GuoZhiPopup", tool.transform);
+        BasePopUp.Show<GuoZhiPopupController>("GuoZhiPopup", tool);
     }
 
     /// <summary>
@@ -243,7 +243,7 @@ public class DinnerViewController : BaseView
             pos.x -= 0.5f;
             pos.y += 1;
 
-            tool.drager.dragTarget.transform.DOMove(pos, 0.2f).OnComplete(()=> 
+            tool.drager.dragTarget.DOMove(pos, 0.2f).OnComplete(()=> 
             {
                 // Needs a sibling named "water" with an Image. The "shadow" child is optional and
                 // fills alongside it over 2 s.
@@ -292,7 +292,7 @@ public class DinnerViewController : BaseView
 
     public void OnClickToolWangYuanJing(Transform tool)
     {
-        BasePopUp.Show<WangYuanJingPopupController>("WangYuanJingPopup", tool.transform);
+        BasePopUp.Show<WangYuanJingPopupController>("WangYuanJingPopup", tool);
     }
 
     public void FinishToolWangYuanJing()

@@ -97,7 +97,7 @@ public class DressupViewController : BaseView
 
         layerViewPanel.DOKill();
         layerViewPanel.DOLocalMoveY(0, 0.5f);
-        layerViewPanel.DOScale(Vector3.one * 1f, 0.5f);
+        layerViewPanel.DOScale(Vector3.one, 0.5f);
     }
 
     // 泡泡
@@ -179,8 +179,8 @@ public class DressupViewController : BaseView
             m_hoverHairTick = 0;
             if (m_hairShowIndex <= hairs.Length - 1)
             {
-                GamePageManager.PlayParticle(EGameParticle.QUANPINGSMALL, hairs[0].transform.position);
-                proBar.progress = (float)(m_hairShowIndex) / (hairs.Length - 1);
+                GamePageManager.PlayParticle(EGameParticle.QUANPINGSMALL, hairs[0].position);
+                proBar.progress = (float)m_hairShowIndex / (hairs.Length - 1);
                 // Only the previous and the new hair are toggled, so exactly one hair of the pair
                 // stays visible.
                 hairs[m_hairShowIndex - 1].gameObject.SetActive(false);
@@ -328,7 +328,7 @@ public class DressupViewController : BaseView
 
         BenchKit _kitBench = uiController.kitBench;
         // The delay is zero, so the ready bottle jumps as soon as it appears.
-        _kitBench.JumpItem(toolYaoShuiOK.gameObject, 0f);
+        _kitBench.JumpItem(toolYaoShuiOK, 0f);
     }
 
     public void OnHoverYaoShuiAndModel(CollisionTriggerTool tool)

@@ -126,7 +126,7 @@ public class LaunchUIController : MonoBehaviour
             {
                 // Each target pixel samples the source at j/width, i/height. For a width of 4 that
                 // gives u = 0, 0.25, 0.5 and 0.75.
-                Color newColor = source.GetPixelBilinear((float)j / (float)result.width, (float)i / (float)result.height);
+                Color newColor = source.GetPixelBilinear((float)j / result.width, (float)i / result.height);
                 result.SetPixel(j, i, newColor);
             }
         }

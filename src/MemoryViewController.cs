@@ -178,7 +178,7 @@ public partial class MemoryViewController : BaseView
             {
                 callback();
             }
-        }); ;
+        });
     }
 
     void ZoomOutModel(System.Action callback = null)
@@ -266,7 +266,7 @@ public partial class MemoryViewController : BaseView
 
         // The book squashes to (0.1, 0.5) while moving onto the slot, both over 0.5 seconds.
         seq.Append(target.DOScale(new Vector3(0.1f,0.5f,0), 0.5f).SetEase(Ease.OutSine));
-        seq.Join(target.DOMove(col.transform.position, 0.5f));
+        seq.Join(target.DOMove(col.position, 0.5f));
         seq.Play();
 
         seq.OnComplete(() => {
@@ -312,7 +312,7 @@ public partial class MemoryViewController : BaseView
         for (int i = 0; i < layer.childCount; i++)
         {
             Transform item = layer.GetChild(i);
-            bool visible = index == i ? true : false;
+            bool visible = index == i;
             item.gameObject.SetActive(visible);
         }
     }

@@ -50,7 +50,7 @@ public class MoreGameAnim : MonoBehaviour
 
         foreach (RaycastHit2D tmpHit in hit)
         {
-            if (tmpHit && tmpHit.collider.gameObject == base.gameObject)
+            if (tmpHit && tmpHit.collider.gameObject == gameObject)
             {
                 return true;
             }

@@ -128,9 +128,9 @@ public class ToolIconButton : MonoBehaviour,IPointerClickHandler
 		Unlock();
 		WFrame.AudioManager.Instance.PlaySoundEffect("UI/KeyUnlock");
 		Transform particle = Instantiate(Resources.Load<Transform>("IconParticle"));
-		particle.transform.SetParent(transform);
-		particle.transform.localScale=Vector3.one;
-		particle.transform.localPosition=Vector3.zero;
+		particle.SetParent(transform);
+		particle.localScale=Vector3.one;
+		particle.localPosition=Vector3.zero;
 		Destroy(particle.gameObject,3f);
 		Sequence s = DOTween.Sequence();
 		// Uses only the x scale, so a uniform scale is assumed. The current scale is read now,
