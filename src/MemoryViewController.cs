@@ -153,7 +153,7 @@ public partial class MemoryViewController : BaseView
     }
     #endregion
 
-    #region ZoomIn  & ZoonOut
+    #region ZoomIn  & ZoomOut
     void ZoomInView(System.Action callback = null)
     {
         float endScale = 1.5f;
